@@ -1,0 +1,11 @@
+namespace MiniLab
+{
+	/// <summary>
+	/// Horizontal or vertical direction.
+	/// </summary>
+	public enum DirectionHV
+	{
+		horizontal,
+		vertical
+	}
+}

@@ -1,0 +1,12 @@
+namespace MiniLab
+{
+	/// <summary>
+	/// Horizontal alignment choices used for text.
+	/// </summary>
+	public enum DirectionLCR
+	{
+		left,
+		center,
+		right
+	}
+}
