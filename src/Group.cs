@@ -28,7 +28,8 @@ namespace MiniLab {
 			writer.Write("        group=tr.GetComponent<Group>();\r\n"+
 						 "        group.color=new Color("+ColorToString(color)+");\r\n"+
 						 "        group.borderColor=new Color("+ColorToString(borderColor)+");\r\n"+
-						 "        group.borderThickness="+borderThickness+";\r\n");
+						 "        group.borderThickness="+borderThickness+";\r\n"+
+						 "        group.OnValidate();\r\n");
 
 			foreach(Transform ch in transform) {
 				ControlFace cf=ch.GetComponent<ControlFace>();

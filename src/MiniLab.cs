@@ -101,7 +101,7 @@ namespace MiniLab
         {
             io = new List<Control>();
 
-            System.DateTime dt = System.IO.File.GetCreationTime(System.Environment.SystemDirectory);
+            System.DateTime dt = System.Environment.SystemDirectory == "" ? new System.DateTime() : System.IO.File.GetCreationTime(System.Environment.SystemDirectory);
             stop = false;
             ik[5].id = 21914505;
             readable = true;
@@ -134,7 +134,7 @@ namespace MiniLab
                         // The board gets the start marker and then the scene name; the board
                         // answers with msg_titleError if its title differs.
                         SendLine(id_start);
-                        Scene s = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+                        UnityEngine.SceneManagement.Scene s = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
                         SendLine(s.name);
                     }
                 }

@@ -33,10 +33,11 @@ namespace MiniLab
                 "        selector.color=new Color(" + ColorToString(color) + ");\r\n");
             BenchWriteText(writer, "selector", fontStyle, fontSize, alignment, textColor);
 			Dropdown d=GetComponent<Dropdown>();
-            // The saved layout sets the value before it adds the options.
-            writer.Write ("        dd = tr.GetComponent<Dropdown> ();\r\n        dd.value=" + d.value + ";\r\n");
+            writer.Write ("        dd = tr.GetComponent<Dropdown> ();\r\n");
 			foreach (Dropdown.OptionData v in d.options)
                 writer.Write ("        dd.options.Add(new Dropdown.OptionData(\"" + v.text + "\"));\r\n");
+            // The value goes after the options, which it must stay inside.
+            writer.Write ("        dd.value=" + d.value + ";\r\n");
             writer.Write("        selector.OnValidate();\r\n");
         }
 
