@@ -34,7 +34,7 @@ namespace MiniLabStart
 			// A new scene starts from nothing: the old one's objects and the scripts' statics go.
 			MiniLab.MiniLab.lab = null;
 			Time.time = 0;
-			foreach (GameObject go in SceneManager.GetActiveScene().GetRootGameObjects())
+			foreach (GameObject go in Roots)
 				UnityEngine.Object.Destroy(go, 0);
 			UnityEngine.Object.DestroyPending();
 			SceneManager.SetActiveScene(new Scene { name = scene });
@@ -42,6 +42,7 @@ namespace MiniLabStart
 			Directory.CreateDirectory(Application.dataPath + "/MiniLab/BenchFiles");
 			GameObject rig = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MiniLab/MiniLab", typeof(GameObject)), Vector3.zero, Quaternion.identity);
 			rig.name = "MiniLab";
+			Send(Scripts(rig), "OnValidate");
 		}
 
 		/// <summary>Runs one command; false after quit.</summary>
@@ -55,6 +56,7 @@ namespace MiniLabStart
 				case "add":
 					Transform tr = BasicBehaviour.CreateGo(Find(w.Length > 3 ? w[3] : "Bench").transform, w[1]);
 					tr.name = w[2];
+					Send(Scripts(tr.gameObject), "OnValidate");
 					break;
 				case "set":
 					MonoBehaviour script = Find(w[1]).GetComponents<MonoBehaviour>().First(s => s.GetType().GetField(w[2]) != null);
@@ -69,7 +71,7 @@ namespace MiniLabStart
 					if (w.Length > 1)
 						Show(Find(w[1]).transform, "");
 					else
-						foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+						foreach (GameObject root in Roots)
 							Hierarchy(root.transform, "");
 					break;
 				case "attach":
@@ -78,8 +80,8 @@ namespace MiniLabStart
 				case "play":
 					clock = Stopwatch.StartNew();
 					Time.time = 0;
-					Send(Scripts(), "Awake");
-					Send(Scripts(), "Start");
+					Send(Scripts(Roots), "Awake");
+					Send(Scripts(Roots), "Start");
 					break;
 				case "wait":
 					double end = clock.Elapsed.TotalSeconds + double.Parse(w[1], CultureInfo.InvariantCulture);
@@ -92,7 +94,7 @@ namespace MiniLabStart
 					break;
 				case "quit":
 					if (clock != null)
-						Send(Scripts(), "OnApplicationQuit");
+						Send(Scripts(Roots), "OnApplicationQuit");
 					return false;
 				default:
 					Console.WriteLine("Commands: add, set, option, show, attach, play, wait, use, quit.");
@@ -111,14 +113,16 @@ namespace MiniLabStart
 		public void Frame(float time)
 		{
 			Time.time = time;
-			Send(Scripts(), "Update");
+			Send(Scripts(Roots), "Update");
 			UnityEngine.Object.DestroyPending();
 			Thread.Sleep(5);
 		}
 
+		static GameObject[] Roots { get { return SceneManager.GetActiveScene().GetRootGameObjects(); } }
+
 		public GameObject Find(string name)
 		{
-			return SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(Tree).First(t => t.name == name).gameObject;
+			return Roots.SelectMany(Tree).First(t => t.name == name).gameObject;
 		}
 
 		static Transform[] Tree(GameObject go)
@@ -126,9 +130,10 @@ namespace MiniLabStart
 			return new[] { go.transform }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject))).ToArray();
 		}
 
-		static MonoBehaviour[] Scripts()
+		/// <summary>The scripts of the active objects from these down.</summary>
+		static MonoBehaviour[] Scripts(params GameObject[] roots)
 		{
-			return SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(Tree)
+			return roots.SelectMany(Tree)
 				.Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<MonoBehaviour>()).ToArray();
 		}
 

@@ -115,7 +115,7 @@ namespace MiniLab.Tests
 			board.Send("1 5 0.25");
 			Run("use Push1");
 			Frames(1, 11);
-			Assert.Equal(new Vector3(1, 1, 1), Get<Transform>("Bar1/Panel").localScale);
+			Assert.Equal(new Vector3(1, 0.5f, 1), Get<Transform>("Bar1/Panel").localScale);
 
 			Frames(1, 21);
 			Assert.False(editor.Find("Info").activeSelf);

@@ -163,6 +163,9 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
+			// As the engine's serializer does, a component's public text fields start empty, never null.
+			foreach (System.Reflection.FieldInfo f in type.GetFields().Where(f => f.FieldType == typeof(string) && f.GetValue(c) == null))
+				f.SetValue(c, "");
 			components.Add(c);
 			return c;
 		}
