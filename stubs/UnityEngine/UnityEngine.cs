@@ -89,7 +89,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Destroys at the end of the frame in which t seconds have passed.</summary>
+		/// <summary>Destroys a GameObject at the end of the frame in which t seconds have passed.</summary>
 		public static void Destroy(Object obj, float t)
 		{
 			pending.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
@@ -102,16 +102,9 @@ namespace UnityEngine
 				if (p.Value <= Time.time)
 				{
 					pending.Remove(p);
-					GameObject go = p.Key as GameObject;
-					if (go == null)
-						((Component)p.Key).gameObject.components.Remove((Component)p.Key);
-					else
-						go.transform.Detach();
-					p.Key.MarkDestroyed();
+					((GameObject)p.Key).MarkDestroyed();
 				}
 		}
-
-		internal virtual void MarkDestroyed() { destroyed = true; }
 
 		/// <summary>The first component of type T on an active object of the scene.</summary>
 		public static T FindObjectOfType<T>() where T : Object
@@ -178,8 +171,10 @@ namespace UnityEngine
 					yield return go;
 		}
 
-		internal override void MarkDestroyed()
+		/// <summary>Leaves its parent and the scene, with all that it holds.</summary>
+		internal void MarkDestroyed()
 		{
+			transform.Detach();
 			foreach (GameObject go in Tree())
 			{
 				go.destroyed = true;
