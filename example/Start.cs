@@ -34,8 +34,9 @@ namespace MiniLabStart
 			// A new scene starts from nothing: the old one's objects and the scripts' statics go.
 			MiniLab.MiniLab.lab = null;
 			Time.time = 0;
+			Application.isPlaying = false;
 			foreach (GameObject go in Roots)
-				UnityEngine.Object.Destroy(go, 0);
+				UnityEngine.Object.DestroyImmediate(go);
 			UnityEngine.Object.DestroyPending();
 			SceneManager.SetActiveScene(new Scene { name = scene });
 			// The installed add-on's folder for saved benches.
@@ -80,6 +81,7 @@ namespace MiniLabStart
 				case "play":
 					clock = Stopwatch.StartNew();
 					Time.time = 0;
+					Application.isPlaying = true;
 					Send(Scripts(Roots), "Awake");
 					Send(Scripts(Roots), "Start");
 					break;
@@ -105,6 +107,10 @@ namespace MiniLabStart
 			{
 				Console.WriteLine("Error! " + (e.InnerException ?? e).Message);
 			}
+			UnityEditor.EditorApplication.CallbackFunction delayCall = UnityEditor.EditorApplication.delayCall;
+			UnityEditor.EditorApplication.delayCall = null;
+			if (delayCall != null)
+				delayCall();
 			UnityEngine.Object.DestroyPending();
 			return true;
 		}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 
 namespace MiniLab {
 	public class Bar : Control, ControlFace {
@@ -51,7 +52,7 @@ namespace MiniLab {
 			switch (work) {
 			case work_set:
 				line=ReadLine();
-				if(line!=null) set(float.Parse(line));
+				if(line!=null) set(float.Parse(line, CultureInfo.InvariantCulture));
 				break;
 			default:
 				base.Read(work);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 
 namespace MiniLab {
@@ -20,22 +21,22 @@ namespace MiniLab {
 
 		/// <summary>
 		/// Writes each component with an f suffix so the text can be pasted into generated C# as
-		/// float literals, for example "1f, 0.5f, 0f".
+		/// float literals, for example "1f, 0.5f, 0f", with a point whatever the culture.
 		/// </summary>
 		public static string Vector3ToString (Vector3 v) {
-			return v.x+"f, "+v.y+"f, "+v.z+"f";
+			return string.Format(CultureInfo.InvariantCulture, "{0}f, {1}f, {2}f", v.x, v.y, v.z);
 		}
 		
 		public static string Vector2ToString (Vector2 v) {
-			return v.x+"f, "+v.y+"f";
+			return string.Format(CultureInfo.InvariantCulture, "{0}f, {1}f", v.x, v.y);
 		}
 
 		public static string QuaternionToString (Quaternion q) {
-			return q.x+"f, "+q.y+"f, "+q.z+"f, "+q.w+"f";
+			return string.Format(CultureInfo.InvariantCulture, "{0}f, {1}f, {2}f, {3}f", q.x, q.y, q.z, q.w);
 		}
 
 		public static string ColorToString (Color c) {
-			return c.r+"f, "+c.g+"f, "+c.b+"f, "+c.a+"f";
+			return string.Format(CultureInfo.InvariantCulture, "{0}f, {1}f, {2}f, {3}f", c.r, c.g, c.b, c.a);
 		}
 
 

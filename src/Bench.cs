@@ -67,8 +67,11 @@ namespace MiniLab {
 				
 				BenchLoader loader=GetComponent<BenchLoader>();
 				if(loader!=null) {
-					// Removes the current children before the loader builds the layout again.
-					foreach(Transform ch in transform) Destroy(ch.gameObject, 0);
+					// Removes the current children before the loader builds the layout again. Edit mode
+					// refuses Destroy, so there the editor destroys them once OnValidate is done.
+					foreach(Transform ch in transform)
+						if(Application.isPlaying) Destroy(ch.gameObject, 0);
+						else UnityEditor.EditorApplication.delayCall+=()=>DestroyImmediate(ch.gameObject);
 					loader.Load();
 				} else {
 					print("Error! No BenchLoader found.");

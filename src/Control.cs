@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 namespace MiniLab {
 	public class Control : BasicBehaviour, ControlFace {
@@ -57,7 +58,7 @@ namespace MiniLab {
 		}
 
 		protected void BenchWriteText (StreamWriter writer, string name, string text, FontStyle fontStyle, int fontSize, DirectionLCR alignment, Color textColor) {
-			writer.Write("        "+name+".text=\""+text+"\";\r\n");
+			writer.Write("        "+name+".text=\""+text.Replace("\\", "\\\\").Replace("\"", "\\\"")+"\";\r\n");
 			BenchWriteText(writer, name, fontStyle, fontSize, alignment, textColor);
 		}
 		
@@ -157,16 +158,16 @@ namespace MiniLab {
 			ColorClass cc=new ColorClass();
 			line=ReadLine();
 			if(line==null) return null;
-			cc.c.r=float.Parse(line);
+			cc.c.r=float.Parse(line, CultureInfo.InvariantCulture);
 			line=ReadLine();
 			if(line==null) return null;
-			cc.c.g=float.Parse(line);
+			cc.c.g=float.Parse(line, CultureInfo.InvariantCulture);
 			line=ReadLine();
 			if(line==null) return null;
-			cc.c.b=float.Parse(line);
+			cc.c.b=float.Parse(line, CultureInfo.InvariantCulture);
 			line=ReadLine();
 			if(line==null) return null;
-			cc.c.a=float.Parse(line);
+			cc.c.a=float.Parse(line, CultureInfo.InvariantCulture);
 			return cc;
 		}
 		
@@ -178,13 +179,13 @@ namespace MiniLab {
 			Vector3Class v3c=new Vector3Class();
 			line=ReadLine();
 			if(line==null) return null;
-			v3c.v.x=float.Parse(line);
+			v3c.v.x=float.Parse(line, CultureInfo.InvariantCulture);
 			line=ReadLine();
 			if(line==null) return null;
-			v3c.v.y=float.Parse(line);
+			v3c.v.y=float.Parse(line, CultureInfo.InvariantCulture);
 			line=ReadLine();
 			if(line==null) return null;
-			v3c.v.z=float.Parse(line);
+			v3c.v.z=float.Parse(line, CultureInfo.InvariantCulture);
 			return v3c;
 		}
 	}

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using System.IO.Ports;
+using System.Globalization;
 
 namespace MiniLab
 {
@@ -208,8 +209,9 @@ namespace MiniLab
             string s = ReadLine();
             if (s == null)
                 return;
-            // A line that is not an integer makes int.Parse throw.
-            int id = int.Parse(s);
+            // A line that is not an integer leaves id 0, which is no control, so CheckID reports it.
+            int id;
+            int.TryParse(s, out id);
             if (id == msg_print)
             {
                 s = ReadLine();
@@ -254,9 +256,10 @@ namespace MiniLab
             {
                 // The end marker goes out before closing. SendLine checks the port, and on a port
                 // that is not open it calls ShowError, which comes back here. The stop flag ends
-                // that loop.
+                // that loop, and the inner call has then closed the port already.
                 SendLine(id_end);
-                sp.Close();
+                if (sp != null)
+                    sp.Close();
                 sp = null;
             }
         }
@@ -306,9 +309,9 @@ namespace MiniLab
             if (sp != null)
             {
                 // While blocked, the write is dropped but true is still returned, so callers go on
-                // as if it was sent.
+                // as if it was sent. Numbers go with a point, whatever the culture.
                 if (writable)
-                    sp.WriteLine(obj.ToString());
+                    sp.WriteLine(System.Convert.ToString(obj, CultureInfo.InvariantCulture));
                 return true;
             }
             return false;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -55,13 +56,15 @@ namespace MiniLab.Tests
 		[Fact]
 		public void J4_LoadRebuildsTheSavedBench()
 		{
+			// Saved where the decimal mark is a comma: the loader's numbers still take a point.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			Assert.Contains("Error! No BenchLoader found.", Run("set Bench loadBench true"));
 			Run("add group Group1", "set Group1 borderThickness 4", "set Group1 borderColor 0,0,1,1", "add bar Bar1 Group1", "set Bar1 direction horizontal",
 				"add check Check1 Group1", "set Check1 text On it", "set Check1 fontStyle Bold", "add selector Sel1", "option Sel1 Red", "option Sel1 Green",
 				"option Sel1 Blue", "use Sel1 2", "set Sel1 textColor 0,1,0,1", "add textPanel Panel1", "set Panel1 margin 3", "set Panel1 text Hi");
 			string[] shows = { "show", "show Group1", "show Sel1", "show Panel1" };
 			string before = Run(shows);
-			Run("set Bench saveBench true", "attach", "set Bench loadBench true");
+			Assert.DoesNotContain("Error!", Run("set Bench saveBench true", "attach", "set Bench loadBench true"));
 			Assert.Equal(before, Run(shows));
 			Assert.Equal(2, Get<Dropdown>("Sel1").value);
 		}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -52,15 +53,17 @@ namespace MiniLab.Tests
 		[Fact]
 		public void J7_TheBoardDrivesTheControls()
 		{
+			// Where the decimal mark is a comma, the board's numbers still come with a point.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			Play();
-			board.Send("1 5 0.25 2 5 1 5 5 2 4 5 0 10 20 6 5 1 0 0 1 6 4 hello");
+			board.Send("1 5 0.25 2 5 1 5 5 2 4 5 0 10 20 6 5 1 0.5 0 1 6 4 hello");
 			Frames(6);
 			Assert.Equal(new Vector3(1, 0.25f, 1), Get<Transform>("Bar1/Panel").localScale);
 			Assert.True(Get<Toggle>("Check1").isOn);
 			Assert.Equal(2, Get<Dropdown>("Sel1").value);
 			Slider slider = Get<Slider>("Slide1");
 			Assert.Equal(new[] { 0f, 10, 10 }, new[] { slider.minValue, slider.maxValue, slider.value });
-			Assert.Equal(new Color(1, 0, 0, 1), Get<Image>("Panel1").color);
+			Assert.Equal(new Color(1, 0.5f, 0, 1), Get<Image>("Panel1").color);
 			Assert.Equal("hello", Get<Text>("Panel1/Text").text);
 
 			board.Send("1 1");
@@ -96,6 +99,8 @@ namespace MiniLab.Tests
 		[Fact]
 		public void J9_UserInputReachesTheBoardButTheBoardsValuesAreNotEchoed()
 		{
+			// Where the decimal mark is a comma, the board is still sent a point.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			Play();
 			Run("use Check1 true", "use Push1", "use Slide1 0.5", "use Sel1 1");
 			Assert.Equal(new[] { "2", "1", "3", "4", "0.5", "5", "1" }, Enumerable.Range(0, 7).Select(i => board.Read()).ToArray());

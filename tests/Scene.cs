@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -12,6 +13,7 @@ namespace MiniLab.Tests
 		protected readonly MiniLabStart.Editor editor;
 		protected readonly StringWriter output = new StringWriter();
 		readonly TextWriter console = Console.Out;
+		readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 		public Scene()
 		{
@@ -38,6 +40,7 @@ namespace MiniLab.Tests
 		public virtual void Dispose()
 		{
 			Console.SetOut(console);
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 }

@@ -56,6 +56,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool runInBackground;
+		/// <summary>Play mode; the start sets it.</summary>
+		public static bool isPlaying;
 		/// <summary>The start is the editor.</summary>
 		public static bool isEditor { get { return true; } }
 		public static string dataPath { get { return Path.GetFullPath("Assets"); } }
@@ -89,10 +91,20 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Destroys a GameObject at the end of the frame in which t seconds have passed.</summary>
+		/// <summary>Destroys a GameObject at the end of the frame in which t seconds have passed; refused in edit mode, as the engine does.</summary>
 		public static void Destroy(Object obj, float t)
 		{
+			if (!Application.isPlaying)
+			{
+				Console.WriteLine("Destroy may not be called from edit mode! Use DestroyImmediate instead.");
+				return;
+			}
 			pending.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			((GameObject)obj).MarkDestroyed();
 		}
 
 		/// <summary>The end of a frame: the destroys that are due take place.</summary>
@@ -416,6 +428,16 @@ namespace UnityEngine.SceneManagement
 		static Scene active;
 		public static Scene GetActiveScene() { return active; }
 		public static bool SetActiveScene(Scene scene) { active = scene; return true; }
+	}
+}
+
+namespace UnityEditor
+{
+	public static class EditorApplication
+	{
+		public delegate void CallbackFunction();
+		/// <summary>Called once by the editor (the start) after the command in which it was set.</summary>
+		public static CallbackFunction delayCall;
 	}
 }
 
