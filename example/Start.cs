@@ -37,7 +37,6 @@ namespace MiniLabStart
 			Application.isPlaying = false;
 			foreach (GameObject go in Roots)
 				UnityEngine.Object.DestroyImmediate(go);
-			UnityEngine.Object.DestroyPending();
 			SceneManager.SetActiveScene(new Scene { name = scene });
 			// The installed add-on's folder for saved benches.
 			Directory.CreateDirectory(Application.dataPath + "/MiniLab/BenchFiles");

@@ -39,6 +39,14 @@ namespace MiniLab {
 			return string.Format(CultureInfo.InvariantCulture, "{0}f, {1}f, {2}f, {3}f", c.r, c.g, c.b, c.a);
 		}
 
+		/// <summary>
+		/// Escapes backslashes and double quotes so the text can go between the quotes of a string
+		/// literal in generated C#.
+		/// </summary>
+		public static string EscapeText (string text) {
+			return text.Replace("\\", "\\\\").Replace("\"", "\\\"");
+		}
+
 
 		/// <summary>
 		/// Alignment only sets the horizontal part; vertical alignment is always middle.

@@ -58,7 +58,7 @@ namespace MiniLab {
 		}
 
 		protected void BenchWriteText (StreamWriter writer, string name, string text, FontStyle fontStyle, int fontSize, DirectionLCR alignment, Color textColor) {
-			writer.Write("        "+name+".text=\""+text.Replace("\\", "\\\\").Replace("\"", "\\\"")+"\";\r\n");
+			writer.Write("        "+name+".text=\""+EscapeText(text)+"\";\r\n");
 			BenchWriteText(writer, name, fontStyle, fontSize, alignment, textColor);
 		}
 		

@@ -35,7 +35,7 @@ namespace MiniLab
 			Dropdown d=GetComponent<Dropdown>();
             writer.Write ("        dd = tr.GetComponent<Dropdown> ();\r\n");
 			foreach (Dropdown.OptionData v in d.options)
-                writer.Write ("        dd.options.Add(new Dropdown.OptionData(\"" + v.text.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"));\r\n");
+                writer.Write ("        dd.options.Add(new Dropdown.OptionData(\"" + EscapeText(v.text) + "\"));\r\n");
             // The value goes after the options, which it must stay inside.
             writer.Write ("        dd.value=" + d.value + ";\r\n");
             writer.Write("        selector.OnValidate();\r\n");
