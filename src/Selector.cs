@@ -99,7 +99,7 @@ namespace MiniLab
             string s;
             switch (work)
 			{
-			case 5:  // @set (int i0_) {
+			case work_set:  // @set (int i0_) {
                 s = ReadLine();
                 // A line that is not an integer makes int.Parse throw. Out-of-range indices are
                 // left to Dropdown.

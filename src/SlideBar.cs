@@ -74,7 +74,7 @@ namespace MiniLab
 			Vector3Class v3c;
 			switch (work)
 			{
-			case 5:  // @set (float fMin, float fMax, float f) {
+			case work_set:  // @set (float fMin, float fMax, float f) {
 				v3c = ReadVector3();
 				if (v3c != null)
 					set(v3c.v.x, v3c.v.y, v3c.v.z);	

@@ -30,7 +30,7 @@ namespace MiniLab
 		{
 			switch (work)
 			{
-			case 5:  // @set (Color color) {
+			case work_set:  // @set (Color color) {
 				ColorClass cc = ReadColor();
 				if (cc != null)
 					set(cc.c);
