@@ -20,7 +20,7 @@ namespace MiniLab {
 			if(saveBench) {
 				saveBench=false;
 				// Refuses to overwrite the loader script this bench is already using.
-				if(GetComponent(("Bench_"+SceneManager.GetActiveScene().name))!=null) {
+				if(GetComponent("Bench_"+SceneManager.GetActiveScene().name)!=null) {
 					print("Error! A Bench loader with the scene name is found.");
 					return;
 				}
@@ -87,7 +87,6 @@ namespace MiniLab {
 				tg=GetComponent<Target>();
 				EditorSceneManager.MarkSceneDirty(SceneManager.GetActiveScene());
 
-				tg=GetComponent<Target>();
 				tg.codes="#include <MiniLab.h>\r\n"+
 						 "String title=\""+SceneManager.GetActiveScene().name+"\";\r\n\r\n";
 				
