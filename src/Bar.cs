@@ -29,9 +29,8 @@ namespace MiniLab {
 		}
 		
 		public override void GenerateMyCodes (Target tg) {
-			Target tgBench=MiniLab.lab.bench.tg;
 			// Declares the bar in the sketch with a 1-based number that matches id+1.
-			tgBench.codes+="Bar "+path+"("+(id+1)+");\r\n";
+			MiniLab.lab.bench.tg.codes+="Bar "+path+"("+(id+1)+");\r\n";
 			tg.codes+=path+".set(f01);\r\n\r\n";
 			base.GenerateMyCodes(tg);
 		}

@@ -38,8 +38,7 @@ namespace MiniLab {
 		}
 		
 		public override void GenerateMyCodes (Target tg) {
-			Target tgBench=MiniLab.lab.bench.tg;
-			tgBench.codes+="Check "+path+"("+(id+1)+");\r\n";
+			MiniLab.lab.bench.tg.codes+="Check "+path+"("+(id+1)+");\r\n";
 			tg.codes+=path+".set(on);\r\n\r\n";
 			base.GenerateMyCodes(tg);
 		}

@@ -43,8 +43,7 @@ namespace MiniLab {
 		}
 		
 		public override void GenerateMyCodes (Target tg) {
-			Target tgBench=MiniLab.lab.bench.tg;
-			tgBench.codes+="Group "+path+"("+(id+1)+");\r\n";
+			MiniLab.lab.bench.tg.codes+="Group "+path+"("+(id+1)+");\r\n";
 			
 			base.GenerateMyCodes(tg);
 		}

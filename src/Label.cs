@@ -24,9 +24,8 @@ namespace MiniLab {
 		}
 		
 		public override void GenerateMyCodes (Target tg) {
-			Target tgBench=MiniLab.lab.bench.tg;
 			// A Label is declared as TextPanel in the sketch, using the 1-based number.
-			tgBench.codes+="TextPanel "+path+"("+(id+1)+");\r\n";
+			MiniLab.lab.bench.tg.codes+="TextPanel "+path+"("+(id+1)+");\r\n";
 			
 			base.GenerateMyCodes(tg);
 		}

@@ -49,11 +49,10 @@ namespace MiniLab
         public override void GenerateMyCodes (Target tg)
 		{
 			MiniLab.lab.bench.tg.codes+="Selector "+path+"("+(id+1)+");\r\n";
-			List<Dropdown.OptionData> lo=GetComponent<Dropdown>().options;
 			// Each option becomes a named constant equal to its index. For path sel with options
 			// Red and Blue this gives sel_Red = 0 and sel_Blue = 1.
 			int i=0;
-			foreach(Dropdown.OptionData v in lo)
+			foreach(Dropdown.OptionData v in GetComponent<Dropdown>().options)
 				MiniLab.lab.bench.tg.codes+="   static const int "+path+"_"+v.text+" = "+(i++)+";\r\n";
 			tg.codes+=path+".set(i0_);\r\n\r\n";
 			base.GenerateMyCodes (tg);
