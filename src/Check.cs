@@ -70,7 +70,7 @@ namespace MiniLab {
 			case work_set:
 				line=ReadLine();
 				// Any value other than 0 counts as on.
-				if(line!=null) set(int.Parse(line)==0?false:true);
+				if(line!=null) set(int.Parse(line)!=0);
 				break;
 			default:
 				base.Read(work);
